@@ -1,0 +1,9 @@
+namespace MalariaTreatmentTrackingApp
+{
+    public class BCCFZoneModel
+    {
+        public int BCCFZone_id { get; set; }
+        public int Block_id { get; set; }
+        public string BCCFZone_Name { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using SQLite;
+
+namespace MalariaTreatmentTrackingApp
+{
+    public class TotalASHASupplyChainModel
+    {
+        [PrimaryKey]
+        public string EnterBy { get; set; }
+        public long TotalCount { get; set; }
+    }
+}
