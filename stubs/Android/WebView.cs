@@ -17,8 +17,6 @@ namespace Android.Webkit
 
         public WebChromeClient WebChromeClient { get; private set; } = new WebChromeClient();
 
-        public string Url { get; } = "about:blank";
-
         public void SetWebChromeClient(WebChromeClient client)
         {
             WebChromeClient = client;
@@ -33,7 +31,7 @@ namespace Android.Webkit
         {
             lock (Context)
             {
-                if (!WebChromeClient.OnJsAlert(this, Url, message, new JsResult()))
+                if (!WebChromeClient.OnJsAlert(this, "about:blank", message, new JsResult()))
                 {
                     Context.Show("alert", message);
                 }
