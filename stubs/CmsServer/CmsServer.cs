@@ -66,16 +66,15 @@ namespace MalariaTreatmentTrackingApp
         // The counts of the app's home page, by the same rules.
         static JsonObject Dashboard(List<JsonObject> cases)
         {
-            Func<Func<JsonObject, bool>, int> count = rule => cases.Count(rule);
             return new JsonObject
             {
                 ["TotalCase"] = cases.Count,
-                ["TestedNegative"] = count(x => Lower(x, "DiagnosisResult") == "negative"),
-                ["NoTreatmentYet"] = count(x => Lower(x, "TreatedFully") == string.Empty && Text(x, "DiagnosisDate") != "0000-00-00 00:00:00" && Lower(x, "DiagnosisResult") != "negative"),
-                ["TreatmentCompleted"] = count(x => Lower(x, "TreatedFully") == "treatment completed"),
-                ["TreatmentNotCompleted"] = count(x => Lower(x, "TreatedFully") == "not completed"),
-                ["TreatmentDeaths"] = count(x => Lower(x, "TreatedFully") == "death"),
-                ["TestingRemaining"] = count(x => Lower(x, "TreatedFully") == string.Empty && Text(x, "DiagnosisDate") == "0000-00-00 00:00:00"),
+                ["TestedNegative"] = cases.Count(x => Lower(x, "DiagnosisResult") == "negative"),
+                ["NoTreatmentYet"] = cases.Count(x => Lower(x, "TreatedFully") == string.Empty && Text(x, "DiagnosisDate") != "0000-00-00 00:00:00" && Lower(x, "DiagnosisResult") != "negative"),
+                ["TreatmentCompleted"] = cases.Count(x => Lower(x, "TreatedFully") == "treatment completed"),
+                ["TreatmentNotCompleted"] = cases.Count(x => Lower(x, "TreatedFully") == "not completed"),
+                ["TreatmentDeaths"] = cases.Count(x => Lower(x, "TreatedFully") == "death"),
+                ["TestingRemaining"] = cases.Count(x => Lower(x, "TreatedFully") == string.Empty && Text(x, "DiagnosisDate") == "0000-00-00 00:00:00"),
             };
         }
 
