@@ -108,7 +108,7 @@ namespace MalariaTreatmentTrackingApp
                 {
                     return new List<JsonObject>();
                 }
-                return JsonNode.Parse(File.ReadAllText(path)).AsArray().Select(row => (JsonObject)row.DeepClone()).ToList();
+                return JsonSerializer.Deserialize<List<JsonObject>>(File.ReadAllText(path));
             }
         }
 
