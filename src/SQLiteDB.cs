@@ -78,11 +78,12 @@ namespace MalariaTreatmentTrackingApp
                     this.RemoveAll();
                 }
                 
+                bool inserted = true;
                 foreach (T item in Items)
                 {
-                    this.Insert(item);
+                    inserted = this.Insert(item) && inserted;
                 }
-                return true;
+                return inserted;
             }
             catch (SQLiteException ex)
             {
@@ -99,8 +100,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 this.Create();
                 T Item = JsonConvert.DeserializeObject<T>(str);
-                this.Insert(Item);
-                return true;
+                return this.Insert(Item);
             }
             catch (SQLiteException ex)
             {
