@@ -8,6 +8,7 @@ using Console = System.Console;
 using System.Text;
 using System.Threading;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace MalariaTreatmentTrackingApp
 {
@@ -26,65 +27,66 @@ namespace MalariaTreatmentTrackingApp
                 progress.Show();
                 Thread thread = new Thread(delegate ()
                 {
-                    ((MainActivity)view.Context).RunOnUiThread(() =>
+
+
+                    SQLiteDB<CaseManagementModel> sqLiteDB_CaseManagement = new SQLiteDB<CaseManagementModel>();
+
+                    List<CaseManagementModel> caseManagementModels = sqLiteDB_CaseManagement.GetList();
+                    String str = string.Empty;
+                    bool failed = false;
+                    if (caseManagementModels != null)
                     {
-
-
-                        SQLiteDB<CaseManagementModel> sqLiteDB_CaseManagement = new SQLiteDB<CaseManagementModel>();
-
-                        List<CaseManagementModel> caseManagementModels = sqLiteDB_CaseManagement.GetList();
-                        String str = string.Empty;
-                        if (caseManagementModels != null)
+                        foreach (CaseManagementModel _caseManagementModels in caseManagementModels)
                         {
-                            foreach (CaseManagementModel _caseManagementModels in caseManagementModels)
+                            // Tag "0" marks a case not yet uploaded. It is set to "1" before
+                            // serializing so the server stores the record as exported. The
+                            // local row is updated only when the server confirms the upload,
+                            // so a failed upload leaves it at "0" for the next try.
+                            if (_caseManagementModels.Tag == "0")
                             {
-                                // Tag "0" marks a case not yet uploaded. It is set to "1" before
-                                // serializing so the server stores the record as exported. The
-                                // local row is updated only when the server confirms the upload,
-                                // so a failed upload leaves it at "0" for the next try.
-                                if (_caseManagementModels.Tag == "0")
+                                _caseManagementModels.Tag = "1";
+                                // Fills empty dates, counts and text fields before
+                                // serializing, so every key is present in the form body with a
+                                // value.
+                                SetDefault(_caseManagementModels);
+                                var json = JsonConvert.SerializeObject(_caseManagementModels);
+                                // Turns the record's JSON into form-encoded text. For example,
+                                // {"Tag":"1","Age":"30"} becomes Tag=1&Age=30.
+                                var formContent = ToFormContent(json);
+                                var content = System.Text.Encoding.UTF8.GetBytes(formContent);
+
+
+                                str = new WebClient().PostDataToRestService("CMSExport_V3.php", content);
+
+                                // The server's success reply is accepted with or without a
+                                // leading newline.
+                                if (str == "\nData Exported successfully." || str == "Data Exported successfully.")
                                 {
-                                    _caseManagementModels.Tag = "1";
-                                    // Fills empty dates, counts and text fields before
-                                    // serializing, so every key is present in the form body with a
-                                    // value.
-                                    SetDefault(_caseManagementModels);
-                                    var json = JsonConvert.SerializeObject(_caseManagementModels);
-                                    // Turns the record's JSON into form-encoded text: the outer
-                                    // braces are cut off, ',' becomes '&', ':' becomes '=' and
-                                    // every '"' is dropped. For example, {"Tag":"1","Age":"30"}
-                                    // becomes Tag=1&Age=30. The split is only correct while no
-                                    // field value holds a ',', ':' or '"', because each of those
-                                    // is rewritten as well.
-                                    var formContent = json.Substring(1, json.Length - 2).Replace(",", "&").Replace(":", "=").Replace("\"", "");
-                                    var content = System.Text.Encoding.UTF8.GetBytes(formContent);
-
-
-                                    str = new WebClient().PostDataToRestService("CMSExport_V3.php", content);
-
-                                    // The server's success reply is accepted with or without a
-                                    // leading newline.
-                                    if (str == "\nData Exported successfully." || str == "Data Exported successfully.")
-                                    {
-                                        // Persists Tag "1" only after the server confirms. A row
-                                        // that failed keeps its stored "0" even though the object
-                                        // in memory now holds "1".
-                                        sqLiteDB_CaseManagement.UpdateTag(_caseManagementModels);
-                                    }
+                                    // Persists Tag "1" only after the server confirms. A row
+                                    // that failed keeps its stored "0" even though the object
+                                    // in memory now holds "1".
+                                    sqLiteDB_CaseManagement.UpdateTag(_caseManagementModels);
+                                }
+                                else
+                                {
+                                    failed = true;
                                 }
                             }
                         }
+                    }
 
+                    ((MainActivity)view.Context).RunOnUiThread(() =>
+                    {
                         // Confirm releases the page's alert() call. Here that happens only after
                         // every record has been posted.
                         result.Confirm();
-                        // str holds only the reply to the last record sent. The summary therefore
-                        // reflects that record, and it is empty when no record had Tag "0".
+                        // str holds only the reply to the last record sent, and it is empty when
+                        // no record had Tag "0". Success is shown only when no record failed.
                         if (str == string.Empty)
                         {
                             str = "There are NO Data for export.\nplease try again !!!";
                         }
-                        else if (str == "\nData Exported successfully." || str == "Data Exported successfully.")
+                        else if (!failed && (str == "\nData Exported successfully." || str == "Data Exported successfully."))
                         {
                             str = "CMS data exported successfully.";
                         }
@@ -108,37 +110,42 @@ namespace MalariaTreatmentTrackingApp
                 progress.Show();
                 Thread thread = new Thread(delegate ()
                 {
-                    ((MainActivity)view.Context).RunOnUiThread(() =>
+                    SQLiteDB<ASHASupplyChainModel> sqLiteDB_ASHASupplyChain = new SQLiteDB<ASHASupplyChainModel>();
+
+                    List<ASHASupplyChainModel> models = sqLiteDB_ASHASupplyChain.GetList();
+                    String str = string.Empty;
+                    bool failed = false;
+                    // Supply-chain rows carry no tag. Each row is deleted locally as soon as
+                    // the server accepts it, so a row that failed stays behind for the next
+                    // export.
+                    foreach (ASHASupplyChainModel _caseManagementModels in models)
                     {
-                        SQLiteDB<ASHASupplyChainModel> sqLiteDB_ASHASupplyChain = new SQLiteDB<ASHASupplyChainModel>();
+                        var json = JsonConvert.SerializeObject(_caseManagementModels);
+                        var formContent = ToFormContent(json);
+                        var content = System.Text.Encoding.UTF8.GetBytes(formContent);
 
-                        List<ASHASupplyChainModel> models = sqLiteDB_ASHASupplyChain.GetList();
-                        String str = string.Empty;
-                        // Supply-chain rows carry no tag. Each row is deleted locally as soon as
-                        // the server accepts it, so a row that failed stays behind for the next
-                        // export.
-                        foreach (ASHASupplyChainModel _caseManagementModels in models)
+
+                        str = new WebClient().PostDataToRestService("CMSSupplyChain_V3.php", content);
+
+                        if (str == "\nData Exported successfully." || str == "Data Exported successfully.")
                         {
-                            var json = JsonConvert.SerializeObject(_caseManagementModels);
-                            var formContent = json.Substring(1, json.Length - 2).Replace(",", "&").Replace(":", "=").Replace("\"", "");
-                            var content = System.Text.Encoding.UTF8.GetBytes(formContent);
-
-
-                            str = new WebClient().PostDataToRestService("CMSSupplyChain_V3.php", content);
-
-                            if (str == "\nData Exported successfully." || str == "Data Exported successfully.")
-                            {
-                                sqLiteDB_ASHASupplyChain.Remove(_caseManagementModels);
-                            }
-
+                            sqLiteDB_ASHASupplyChain.Remove(_caseManagementModels);
+                        }
+                        else
+                        {
+                            failed = true;
                         }
 
+                    }
+
+                    ((MainActivity)view.Context).RunOnUiThread(() =>
+                    {
                         result.Confirm();
                         if (str == string.Empty)
                         {
                             str = "There are No Asha Supply Chain data for export.\nplease try again !!!";
                         }
-                        else if (str == "\nData Exported successfully." || str == "Data Exported successfully.")
+                        else if (!failed && (str == "\nData Exported successfully." || str == "Data Exported successfully."))
                         {
                             str = "Asha Supply Chain data exported successfully.";
                         }
@@ -162,52 +169,57 @@ namespace MalariaTreatmentTrackingApp
                 progress.Show();
                 Thread thread = new Thread(delegate ()
                 {
-                    ((MainActivity)view.Context).RunOnUiThread(() =>
+                    SQLiteDB<OutletSupplyChainModel> sqLiteDB_OutletSupplyChain = new SQLiteDB<OutletSupplyChainModel>();
+
+                    List<OutletSupplyChainModel> models = sqLiteDB_OutletSupplyChain.GetList();
+                    String str = string.Empty;
+                    bool failed = false;
+                    foreach (OutletSupplyChainModel _caseManagementModels in models)
                     {
-                        SQLiteDB<OutletSupplyChainModel> sqLiteDB_OutletSupplyChain = new SQLiteDB<OutletSupplyChainModel>();
+                        // Blank received and utilised quantities are sent as "0" so each key
+                        // carries a value in the form body.
+                        _caseManagementModels.RecField1 = _caseManagementModels.RecField1 != string.Empty ? _caseManagementModels.RecField1 : "0";
+                        _caseManagementModels.RecField2 = _caseManagementModels.RecField2 != string.Empty ? _caseManagementModels.RecField2 : "0";
+                        _caseManagementModels.RecField3 = _caseManagementModels.RecField3 != string.Empty ? _caseManagementModels.RecField3 : "0";
+                        _caseManagementModels.RecField4 = _caseManagementModels.RecField4 != string.Empty ? _caseManagementModels.RecField4 : "0";
+                        _caseManagementModels.RecField5 = _caseManagementModels.RecField5 != string.Empty ? _caseManagementModels.RecField5 : "0";
+                        _caseManagementModels.RecField6 = _caseManagementModels.RecField6 != string.Empty ? _caseManagementModels.RecField6 : "0";
+                        _caseManagementModels.UtiField1 = _caseManagementModels.UtiField1 != string.Empty ? _caseManagementModels.UtiField1 : "0";
+                        _caseManagementModels.UtiField2 = _caseManagementModels.UtiField2 != string.Empty ? _caseManagementModels.UtiField2 : "0";
+                        _caseManagementModels.UtiField3 = _caseManagementModels.UtiField3 != string.Empty ? _caseManagementModels.UtiField3 : "0";
+                        _caseManagementModels.UtiField4 = _caseManagementModels.UtiField4 != string.Empty ? _caseManagementModels.UtiField4 : "0";
+                        _caseManagementModels.UtiField5 = _caseManagementModels.UtiField5 != string.Empty ? _caseManagementModels.UtiField5 : "0";
+                        _caseManagementModels.UtiField6 = _caseManagementModels.UtiField6 != string.Empty ? _caseManagementModels.UtiField6 : "0";
 
-                        List<OutletSupplyChainModel> models = sqLiteDB_OutletSupplyChain.GetList();
-                        String str = string.Empty;
-                        foreach (OutletSupplyChainModel _caseManagementModels in models)
+                        var json = JsonConvert.SerializeObject(_caseManagementModels);
+                        var formContent = ToFormContent(json);
+                        var content = System.Text.Encoding.UTF8.GetBytes(formContent);
+
+
+                        str = new WebClient().PostDataToRestService("CMSOutletSupplyChain_V3.php", content);
+
+
+                        if (str == "\nData Exported successfully." || str == "Data Exported successfully.")
                         {
-                            // Blank received and utilised quantities are sent as "0" so each key
-                            // carries a value in the form body.
-                            _caseManagementModels.RecField1 = _caseManagementModels.RecField1 != string.Empty ? _caseManagementModels.RecField1 : "0";
-                            _caseManagementModels.RecField2 = _caseManagementModels.RecField2 != string.Empty ? _caseManagementModels.RecField2 : "0";
-                            _caseManagementModels.RecField3 = _caseManagementModels.RecField3 != string.Empty ? _caseManagementModels.RecField3 : "0";
-                            _caseManagementModels.RecField4 = _caseManagementModels.RecField4 != string.Empty ? _caseManagementModels.RecField4 : "0";
-                            _caseManagementModels.RecField5 = _caseManagementModels.RecField5 != string.Empty ? _caseManagementModels.RecField5 : "0";
-                            _caseManagementModels.RecField6 = _caseManagementModels.RecField6 != string.Empty ? _caseManagementModels.RecField6 : "0";
-                            _caseManagementModels.UtiField1 = _caseManagementModels.UtiField1 != string.Empty ? _caseManagementModels.UtiField1 : "0";
-                            _caseManagementModels.UtiField2 = _caseManagementModels.UtiField2 != string.Empty ? _caseManagementModels.UtiField2 : "0";
-                            _caseManagementModels.UtiField3 = _caseManagementModels.UtiField3 != string.Empty ? _caseManagementModels.UtiField3 : "0";
-                            _caseManagementModels.UtiField4 = _caseManagementModels.UtiField4 != string.Empty ? _caseManagementModels.UtiField4 : "0";
-                            _caseManagementModels.UtiField5 = _caseManagementModels.UtiField5 != string.Empty ? _caseManagementModels.UtiField5 : "0";
-                            _caseManagementModels.UtiField6 = _caseManagementModels.UtiField6 != string.Empty ? _caseManagementModels.UtiField6 : "0";
-
-                            var json = JsonConvert.SerializeObject(_caseManagementModels);
-                            var formContent = json.Substring(1, json.Length - 2).Replace(",", "&").Replace(":", "=").Replace("\"", "");
-                            var content = System.Text.Encoding.UTF8.GetBytes(formContent);
-
-
-                            str = new WebClient().PostDataToRestService("CMSOutletSupplyChain_V3.php", content);
-
-
-                            if (str == "\nData Exported successfully." || str == "Data Exported successfully.")
-                            {
-                                // The local row is removed only after the server accepts it. Rows
-                                // that fail are kept for a retry.
-                                sqLiteDB_OutletSupplyChain.Remove(_caseManagementModels);
-                            }
-
+                            // The local row is removed only after the server accepts it. Rows
+                            // that fail are kept for a retry.
+                            sqLiteDB_OutletSupplyChain.Remove(_caseManagementModels);
+                        }
+                        else
+                        {
+                            failed = true;
                         }
 
+                    }
+
+                    ((MainActivity)view.Context).RunOnUiThread(() =>
+                    {
                         result.Confirm();
                         if (str == string.Empty)
                         {
                             str = "There are NO Data for export.\nplease try again !!!";
                         }
-                        else if (str == "\nData Exported successfully." || str == "Data Exported successfully.")
+                        else if (!failed && (str == "\nData Exported successfully." || str == "Data Exported successfully."))
                         {
                             str = "Outlet data exported successfully.";
                         }
@@ -233,50 +245,50 @@ namespace MalariaTreatmentTrackingApp
                 progress.Show();
                 Thread thread = new Thread(delegate ()
                 {
+                    // The rest of the message after the keyword is appended unchanged as extra
+                    // query-string parameters to every master-list request.
+                    string str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=village_master" + message.Replace("BindImport", string.Empty));
+
+                    SQLiteDB<VillageModel> sqLiteDB_Village = new SQLiteDB<VillageModel>();
+                    // Each master list is stored from the raw server reply. The lists are
+                    // fetched one after another, with no stop if one fails.
+                    sqLiteDB_Village.CreateAndBulkInsert(str);
+
+                    string sph_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=serviceprovider_master" + message.Replace("BindImport", string.Empty));
+                    SQLiteDB<ServiceProviderModel> sqLiteDB_SPH = new SQLiteDB<ServiceProviderModel>();
+                    sqLiteDB_SPH.CreateAndBulkInsert(sph_str);
+
+                    string cluster_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=cluster_master" + message.Replace("BindImport", string.Empty));
+                    SQLiteDB<ClusterModel> sqLiteDB_Cluster = new SQLiteDB<ClusterModel>();
+                    sqLiteDB_Cluster.CreateAndBulkInsert(cluster_str);
+
+                    string household_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=household_master" + message.Replace("BindImport", string.Empty));
+                    SQLiteDB<HouseHoldModel> sqLiteDB_HouseHold = new SQLiteDB<HouseHoldModel>();
+                    sqLiteDB_HouseHold.CreateAndBulkInsert(household_str);
+
+                    string sd_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=staffdesignation" + message.Replace("BindImport", string.Empty));
+                    SQLiteDB<StaffDesignationModel> sqLiteDB_StaffDesignation = new SQLiteDB<StaffDesignationModel>();
+                    sqLiteDB_StaffDesignation.CreateAndBulkInsert(sd_str);
+
+                    string outlet_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=Outlet_Master" + message.Replace("BindImport", string.Empty));
+                    SQLiteDB<OutletModel> sqLiteDB_Outlet = new SQLiteDB<OutletModel>();
+                    sqLiteDB_Outlet.CreateAndBulkInsert(outlet_str);
+
+                    string placeofTesting_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=PlaceofTesting" + message.Replace("BindImport", string.Empty));
+                    SQLiteDB<PlaceofTestingModel> sqLiteDB_PlaceOfTesting = new SQLiteDB<PlaceofTestingModel>();
+                    sqLiteDB_PlaceOfTesting.CreateAndBulkInsert(placeofTesting_str);
+
+                    
+
+                    // The status sent to the page reflects only the village list. An empty
+                    // reply for any other list still reports True.
+                    var Status = true;
+                    if (str == string.Empty)
+                    {
+                        Status = false;
+                    }
                     ((MainActivity)view.Context).RunOnUiThread(() =>
                     {
-                        // The rest of the message after the keyword is appended unchanged as extra
-                        // query-string parameters to every master-list request.
-                        string str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=village_master" + message.Replace("BindImport", string.Empty));
-
-                        SQLiteDB<VillageModel> sqLiteDB_Village = new SQLiteDB<VillageModel>();
-                        // Each master list is stored from the raw server reply. The lists are
-                        // fetched one after another, with no stop if one fails.
-                        sqLiteDB_Village.CreateAndBulkInsert(str);
-
-                        string sph_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=serviceprovider_master" + message.Replace("BindImport", string.Empty));
-                        SQLiteDB<ServiceProviderModel> sqLiteDB_SPH = new SQLiteDB<ServiceProviderModel>();
-                        sqLiteDB_SPH.CreateAndBulkInsert(sph_str);
-
-                        string cluster_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=cluster_master" + message.Replace("BindImport", string.Empty));
-                        SQLiteDB<ClusterModel> sqLiteDB_Cluster = new SQLiteDB<ClusterModel>();
-                        sqLiteDB_Cluster.CreateAndBulkInsert(cluster_str);
-
-                        string household_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=household_master" + message.Replace("BindImport", string.Empty));
-                        SQLiteDB<HouseHoldModel> sqLiteDB_HouseHold = new SQLiteDB<HouseHoldModel>();
-                        sqLiteDB_HouseHold.CreateAndBulkInsert(household_str);
-
-                        string sd_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=staffdesignation" + message.Replace("BindImport", string.Empty));
-                        SQLiteDB<StaffDesignationModel> sqLiteDB_StaffDesignation = new SQLiteDB<StaffDesignationModel>();
-                        sqLiteDB_StaffDesignation.CreateAndBulkInsert(sd_str);
-
-                        string outlet_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=Outlet_Master" + message.Replace("BindImport", string.Empty));
-                        SQLiteDB<OutletModel> sqLiteDB_Outlet = new SQLiteDB<OutletModel>();
-                        sqLiteDB_Outlet.CreateAndBulkInsert(outlet_str);
-
-                        string placeofTesting_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=PlaceofTesting" + message.Replace("BindImport", string.Empty));
-                        SQLiteDB<PlaceofTestingModel> sqLiteDB_PlaceOfTesting = new SQLiteDB<PlaceofTestingModel>();
-                        sqLiteDB_PlaceOfTesting.CreateAndBulkInsert(placeofTesting_str);
-
-                        
-
-                        // The status sent to the page reflects only the village list. An empty
-                        // reply for any other list still reports True.
-                        var Status = true;
-                        if (str == string.Empty)
-                        {
-                            Status = false;
-                        }
                         view.LoadUrl("javascript:BindImport('" + Status.ToString() + "');");
                         progress.Hide();
                         progress.Dismiss();
@@ -295,19 +307,19 @@ namespace MalariaTreatmentTrackingApp
                 progress.Show();
                 Thread thread = new Thread(delegate ()
                 {
+                    string str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=block_master" + message.Replace("BindBlock", string.Empty));
+
+                    SQLiteDB<BlockModel> sqLiteDB_Block = new SQLiteDB<BlockModel>();
+                    sqLiteDB_Block.CreateAndBulkInsert(str);
+
+                    string bccfzone_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=bccfzone_master" + message.Replace("BindBlock", string.Empty));
+                    SQLiteDB<BCCFZoneModel> sqLiteDB_BCCFZone = new SQLiteDB<BCCFZoneModel>();
+                    sqLiteDB_BCCFZone.CreateAndBulkInsert(bccfzone_str);
+
+
+
                     ((MainActivity)view.Context).RunOnUiThread(() =>
                     {
-                        string str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=block_master" + message.Replace("BindBlock", string.Empty));
-
-                        SQLiteDB<BlockModel> sqLiteDB_Block = new SQLiteDB<BlockModel>();
-                        sqLiteDB_Block.CreateAndBulkInsert(str);
-
-                        string bccfzone_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=bccfzone_master" + message.Replace("BindBlock", string.Empty));
-                        SQLiteDB<BCCFZoneModel> sqLiteDB_BCCFZone = new SQLiteDB<BCCFZoneModel>();
-                        sqLiteDB_BCCFZone.CreateAndBulkInsert(bccfzone_str);
-
-
-
                         // Single quotes are stripped from the block list before it is wrapped, so
                         // the JSON reaches BindBlock with any ' characters in names removed.
                         view.LoadUrl("javascript:BindBlock(" + ToJsString(str.Replace("'",string.Empty)) + ");");
@@ -326,47 +338,47 @@ namespace MalariaTreatmentTrackingApp
                 progress.Show();
                 Thread thread = new Thread(delegate ()
                 {
+                    string village_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=village_master" + message.Replace("BindMastersForBCCFCordinator", string.Empty));
+
+                    SQLiteDB<VillageModel> sqLiteDB_Village = new SQLiteDB<VillageModel>();
+                    sqLiteDB_Village.CreateAndBulkInsert(village_str);
+
+                    string sph_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=serviceprovider_master" + message.Replace("BindMastersForBCCFCordinator", string.Empty));
+                    SQLiteDB<ServiceProviderModel> sqLiteDB_SPH = new SQLiteDB<ServiceProviderModel>();
+                    sqLiteDB_SPH.CreateAndBulkInsert(sph_str);
+
+                    string cluster_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=cluster_master" + message.Replace("BindMastersForBCCFCordinator", string.Empty));
+                    SQLiteDB<ClusterModel> sqLiteDB_Cluster = new SQLiteDB<ClusterModel>();
+                    sqLiteDB_Cluster.CreateAndBulkInsert(cluster_str);
+
+                    string household_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=household_master" + message.Replace("BindMastersForBCCFCordinator", string.Empty));
+                    SQLiteDB<HouseHoldModel> sqLiteDB_HouseHold = new SQLiteDB<HouseHoldModel>();
+                    sqLiteDB_HouseHold.CreateAndBulkInsert(household_str);
+
+                    string sd_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=staffdesignation" + message.Replace("BindMastersForBCCFCordinator", string.Empty));
+                    SQLiteDB<StaffDesignationModel> sqLiteDB_StaffDesignation = new SQLiteDB<StaffDesignationModel>();
+                    sqLiteDB_StaffDesignation.CreateAndBulkInsert(sd_str);
+
+                    string outlet_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=Outlet_Master" + message.Replace("BindMastersForBCCFCordinator", string.Empty));
+                    SQLiteDB<OutletModel> sqLiteDB_Outlet = new SQLiteDB<OutletModel>();
+                    sqLiteDB_Outlet.CreateAndBulkInsert(outlet_str);
+
+                    string placeofTesting_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=PlaceofTesting" + message.Replace("BindMastersForBCCFCordinator", string.Empty));
+                    SQLiteDB<PlaceofTestingModel> sqLiteDB_PlaceOfTesting = new SQLiteDB<PlaceofTestingModel>();
+                    sqLiteDB_PlaceOfTesting.CreateAndBulkInsert(placeofTesting_str);
+
+
+
+
+                    var Status = true;
+                    // As with BindImport, only the village reply decides the status given to
+                    // the page.
+                    if (village_str == string.Empty)
+                    {
+                        Status = false;
+                    }
                     ((MainActivity)view.Context).RunOnUiThread(() =>
                     {
-                        string village_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=village_master" + message.Replace("BindMastersForBCCFCordinator", string.Empty));
-
-                        SQLiteDB<VillageModel> sqLiteDB_Village = new SQLiteDB<VillageModel>();
-                        sqLiteDB_Village.CreateAndBulkInsert(village_str);
-
-                        string sph_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=serviceprovider_master" + message.Replace("BindMastersForBCCFCordinator", string.Empty));
-                        SQLiteDB<ServiceProviderModel> sqLiteDB_SPH = new SQLiteDB<ServiceProviderModel>();
-                        sqLiteDB_SPH.CreateAndBulkInsert(sph_str);
-
-                        string cluster_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=cluster_master" + message.Replace("BindMastersForBCCFCordinator", string.Empty));
-                        SQLiteDB<ClusterModel> sqLiteDB_Cluster = new SQLiteDB<ClusterModel>();
-                        sqLiteDB_Cluster.CreateAndBulkInsert(cluster_str);
-
-                        string household_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=household_master" + message.Replace("BindMastersForBCCFCordinator", string.Empty));
-                        SQLiteDB<HouseHoldModel> sqLiteDB_HouseHold = new SQLiteDB<HouseHoldModel>();
-                        sqLiteDB_HouseHold.CreateAndBulkInsert(household_str);
-
-                        string sd_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=staffdesignation" + message.Replace("BindMastersForBCCFCordinator", string.Empty));
-                        SQLiteDB<StaffDesignationModel> sqLiteDB_StaffDesignation = new SQLiteDB<StaffDesignationModel>();
-                        sqLiteDB_StaffDesignation.CreateAndBulkInsert(sd_str);
-
-                        string outlet_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=Outlet_Master" + message.Replace("BindMastersForBCCFCordinator", string.Empty));
-                        SQLiteDB<OutletModel> sqLiteDB_Outlet = new SQLiteDB<OutletModel>();
-                        sqLiteDB_Outlet.CreateAndBulkInsert(outlet_str);
-
-                        string placeofTesting_str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=PlaceofTesting" + message.Replace("BindMastersForBCCFCordinator", string.Empty));
-                        SQLiteDB<PlaceofTestingModel> sqLiteDB_PlaceOfTesting = new SQLiteDB<PlaceofTestingModel>();
-                        sqLiteDB_PlaceOfTesting.CreateAndBulkInsert(placeofTesting_str);
-
-
-
-
-                        var Status = true;
-                        // As with BindImport, only the village reply decides the status given to
-                        // the page.
-                        if (village_str == string.Empty)
-                        {
-                            Status = false;
-                        }
                         view.LoadUrl("javascript:BindMastersForBCCFCordinator('" + Status.ToString() + "');");
                         progress.Hide();
                         progress.Dismiss();
@@ -383,31 +395,47 @@ namespace MalariaTreatmentTrackingApp
                 progress.Show();
                 Thread thread = new Thread(delegate ()
                 {
-                    ((MainActivity)view.Context).RunOnUiThread(() =>
-                    {
-                        string str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=casemanagementdetails" + message.Replace("BindCaseImport", string.Empty));
+                    string str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=casemanagementdetails" + message.Replace("BindCaseImport", string.Empty));
 
-                        SQLiteDB<CaseManagementModel> sqLiteDB_CaseManagement = new SQLiteDB<CaseManagementModel>();
-                        // The local case table is dropped and refilled from the server copy. Any
-                        // case not yet uploaded is lost unless it was exported first.
+                    SQLiteDB<CaseManagementModel> sqLiteDB_CaseManagement = new SQLiteDB<CaseManagementModel>();
+                    // The local case table is dropped and refilled from the server copy when the
+                    // server answered. Any case not yet uploaded is lost unless it was exported
+                    // first.
+                    if (str != string.Empty)
+                    {
                         sqLiteDB_CaseManagement.Drop();
                         sqLiteDB_CaseManagement.CreateAndBulkInsert(str);
+                    }
 
-                        //supply chain
-                        string supplychainstatusstr = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=supplychainstatus" + message.Replace("BindCaseImport", string.Empty));
+                    //supply chain
+                    string supplychainstatusstr = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=supplychainstatus" + message.Replace("BindCaseImport", string.Empty));
 
-                        SQLiteDB<ASHASupplyChainModel> sqLiteDB_ASHASupplyChain = new SQLiteDB<ASHASupplyChainModel>();
-                        // Supply-chain rows are dropped here. The table is recreated only when a
-                        // row is next saved, and only the server's count is kept.
+                    SQLiteDB<ASHASupplyChainModel> sqLiteDB_ASHASupplyChain = new SQLiteDB<ASHASupplyChainModel>();
+                    // Supply-chain rows are dropped here when the server answered. The table is
+                    // recreated only when a row is next saved, and only the server's count is kept.
+                    if (supplychainstatusstr != string.Empty)
+                    {
                         sqLiteDB_ASHASupplyChain.Drop();
+                    }
 
-                        // This assumes the message is exactly "BindCaseImport&EnterBy=<user>". Any
-                        // extra parameter would be left inside EnterBy.
-                        string EnterBy = message.Replace("BindCaseImport&EnterBy=", string.Empty).Trim();
-                        // The square brackets are stripped so a one-element array such as
-                        // [{"supplychaincount":"4"}] parses as a single object. A reply with more
-                        // than one element would not parse this way.
-                        dynamic jarr = Newtonsoft.Json.JsonConvert.DeserializeObject<dynamic>(supplychainstatusstr.Replace("[", string.Empty).Replace("]", string.Empty));
+                    // This assumes the message is exactly "BindCaseImport&EnterBy=<user>". Any
+                    // extra parameter would be left inside EnterBy.
+                    string EnterBy = message.Replace("BindCaseImport&EnterBy=", string.Empty).Trim();
+                    // The square brackets are stripped so a one-element array such as
+                    // [{"supplychaincount":"4"}] parses as a single object. A reply with more
+                    // than one element would not parse this way. An empty or non-JSON reply
+                    // parses as nothing, and the stored count is then left as it is.
+                    dynamic jarr;
+                    try
+                    {
+                        jarr = Newtonsoft.Json.JsonConvert.DeserializeObject<dynamic>(supplychainstatusstr.Replace("[", string.Empty).Replace("]", string.Empty));
+                    }
+                    catch (JsonException ex)
+                    {
+                        jarr = null;
+                    }
+                    if (jarr != null)
+                    {
                         string TotalASHASupplyChainCount = jarr["supplychaincount"];
 
 
@@ -428,17 +456,31 @@ namespace MalariaTreatmentTrackingApp
                         // a single row per EnterBy.
                         sqLiteDB_TotalAshaSupplyChain.Remove(TotalASHASupplyChainModel);
                         sqLiteDB_TotalAshaSupplyChain.Insert(TotalASHASupplyChainModel);
+                    }
 
 
-                        //Outlet supply chain
-                        string outletsupplychainstatusstr = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=outletsupplychainstatus" + message.Replace("BindCaseImport", string.Empty));
+                    //Outlet supply chain
+                    string outletsupplychainstatusstr = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=outletsupplychainstatus" + message.Replace("BindCaseImport", string.Empty));
 
-                        SQLiteDB<OutletSupplyChainModel> sqLiteDB_OutletSupplyChain = new SQLiteDB<OutletSupplyChainModel>();
+                    SQLiteDB<OutletSupplyChainModel> sqLiteDB_OutletSupplyChain = new SQLiteDB<OutletSupplyChainModel>();
+                    if (outletsupplychainstatusstr != string.Empty)
+                    {
                         sqLiteDB_OutletSupplyChain.Drop();
+                    }
 
-                        // This parses the single object in the same bracket-stripped way as the
-                        // supply-chain count.
-                        dynamic jarr2= Newtonsoft.Json.JsonConvert.DeserializeObject<dynamic>(outletsupplychainstatusstr.Replace("[", string.Empty).Replace("]", string.Empty));
+                    // This parses the single object in the same bracket-stripped way as the
+                    // supply-chain count.
+                    dynamic jarr2;
+                    try
+                    {
+                        jarr2= Newtonsoft.Json.JsonConvert.DeserializeObject<dynamic>(outletsupplychainstatusstr.Replace("[", string.Empty).Replace("]", string.Empty));
+                    }
+                    catch (JsonException ex)
+                    {
+                        jarr2 = null;
+                    }
+                    if (jarr2 != null)
+                    {
                         string TotalOutletSupplyChainCount = jarr2["outletsupplychaincount"];
 
                         SQLiteDB<TotalOutletSupplyChainModel> sqLiteDB_TotalOutletupplyChain = new SQLiteDB<TotalOutletSupplyChainModel>();
@@ -454,13 +496,16 @@ namespace MalariaTreatmentTrackingApp
 
                         sqLiteDB_TotalOutletupplyChain.Remove(TotalOutletSupplyChainModel);
                         sqLiteDB_TotalOutletupplyChain.Insert(TotalOutletSupplyChainModel);
+                    }
 
 
-                        var Status = true;
-                        if (str == string.Empty)
-                        {
-                            Status = false;
-                        }
+                    var Status = true;
+                    if (str == string.Empty)
+                    {
+                        Status = false;
+                    }
+                    ((MainActivity)view.Context).RunOnUiThread(() =>
+                    {
                         view.LoadUrl("javascript:BindCaseImport('" + Status.ToString() + "');");
                         progress.Hide();
                         progress.Dismiss();
@@ -477,24 +522,24 @@ namespace MalariaTreatmentTrackingApp
                 progress.Show();
                 Thread thread = new Thread(delegate ()
                 {
+                    string str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=dashboard" + message.Replace("BindDashboard", string.Empty));
+
+                    SQLiteDB<DashBoardModel> sqLiteDB_Login = new SQLiteDB<DashBoardModel>();
+                    sqLiteDB_Login.CreateAndBulkInsert(str);
+
+
+                    // This expects "EnterBy=<user>" as the second '&' segment. sp[1] throws
+                    // when the message has no '&'.
+                    string[] sp = message.Replace("BindDashboard,", string.Empty).Trim().Split("&");
+
+                    SQLiteDB<TotalASHASupplyChainModel> sqLiteDB_TotalSPS = new SQLiteDB<TotalASHASupplyChainModel>();
+                    var TotalASHASupplyChain = sqLiteDB_TotalSPS.TotalData(sp[1].Replace("EnterBy=", ""), "TotalASHASupplyChainModel");
+                    // Sends "0" when no total row exists for the user. Otherwise it sends the
+                    // stored count.
+                    string TotalSPSSupply = TotalASHASupplyChain == null ? "0" : TotalASHASupplyChain.Count <= 0 ? "0" : TotalASHASupplyChain[0].TotalCount.ToString();
+
                     ((MainActivity)view.Context).RunOnUiThread(() =>
                     {
-                        string str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=dashboard" + message.Replace("BindDashboard", string.Empty));
-
-                        SQLiteDB<DashBoardModel> sqLiteDB_Login = new SQLiteDB<DashBoardModel>();
-                        sqLiteDB_Login.CreateAndBulkInsert(str);
-
-
-                        // This expects "EnterBy=<user>" as the second '&' segment. sp[1] throws
-                        // when the message has no '&'.
-                        string[] sp = message.Replace("BindDashboard,", string.Empty).Trim().Split("&");
-
-                        SQLiteDB<TotalASHASupplyChainModel> sqLiteDB_TotalSPS = new SQLiteDB<TotalASHASupplyChainModel>();
-                        var TotalASHASupplyChain = sqLiteDB_TotalSPS.TotalData(sp[1].Replace("EnterBy=", ""), "TotalASHASupplyChainModel");
-                        // Sends "0" when no total row exists for the user. Otherwise it sends the
-                        // stored count.
-                        string TotalSPSSupply = TotalASHASupplyChain == null ? "0" : TotalASHASupplyChain.Count <= 0 ? "0" : TotalASHASupplyChain[0].TotalCount.ToString();
-
                         view.LoadUrl("javascript:BindDashboard(" + ToJsString(str.Replace("'", string.Empty)) + "," + ToJsString(TotalSPSSupply) + ");");
                         progress.Hide();
                         progress.Dismiss();
@@ -557,25 +602,25 @@ namespace MalariaTreatmentTrackingApp
                 progress.Show();
                 Thread thread = new Thread(delegate ()
                 {
-                    ((MainActivity)view.Context).RunOnUiThread(() =>
+                    string str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=user_master");
+                    string alertMessage = "Data Imported Successfully.";
+                    // An empty reply and a failed bulk insert both report the same "not
+                    // imported" message.
+                    if (str == string.Empty)
                     {
-                        string str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=user_master");
-                        string alertMessage = "Data Imported Successfully.";
-                        // An empty reply and a failed bulk insert both report the same "not
-                        // imported" message.
-                        if (str == string.Empty)
+                        alertMessage = "Data not Imported.please try again !!!";
+                    }
+                    else
+                    {
+                        SQLiteDB<UserModel> sqLiteDB_UserModel = new SQLiteDB<UserModel>();
+                        bool ok = sqLiteDB_UserModel.CreateAndBulkInsert(str);
+                        if (!ok)
                         {
                             alertMessage = "Data not Imported.please try again !!!";
                         }
-                        else
-                        {
-                            SQLiteDB<UserModel> sqLiteDB_UserModel = new SQLiteDB<UserModel>();
-                            bool ok = sqLiteDB_UserModel.CreateAndBulkInsert(str);
-                            if (!ok)
-                            {
-                                alertMessage = "Data not Imported.please try again !!!";
-                            }
-                        }
+                    }
+                    ((MainActivity)view.Context).RunOnUiThread(() =>
+                    {
                         new Common().AlertWithOK(alertMessage, view.Context);
 
                         progress.Hide();
@@ -1127,6 +1172,15 @@ namespace MalariaTreatmentTrackingApp
         private static string ToJsString(string value)
         {
             return JsonConvert.ToString(value ?? string.Empty, '\'', StringEscapeHandling.EscapeHtml).Replace("%", "\\u0025");
+        }
+
+        /// <summary>
+        /// Turns a record's JSON into form-encoded text with each name and value URL-encoded, so a
+        /// value may hold ',', ':', '&amp;' or any other character. A null value is sent as null.
+        /// </summary>
+        private static string ToFormContent(string json)
+        {
+            return string.Join("&", JsonConvert.DeserializeObject<Dictionary<string, string>>(json).Select(field => Uri.EscapeDataString(field.Key) + "=" + Uri.EscapeDataString(field.Value ?? "null")));
         }
 
         /// <summary>

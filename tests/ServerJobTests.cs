@@ -1,5 +1,10 @@
+using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+using Android.Webkit;
 using Xunit;
 
 namespace MalariaTreatmentTrackingApp
@@ -15,6 +20,26 @@ namespace MalariaTreatmentTrackingApp
             phone.StoreUsers();
             Assert.Equal(new[] { "progress: Please wait, importing data", "alert: Data Imported Successfully." }, phone.Send("BindUserImport"));
             Assert.Equal(new[] { "asha1", "mphw1" }, new SQLiteDB<UserModel>().GetList().Select(u => u.user_id));
+        }
+
+        [Fact]
+        public void UserImport_WaitsForASlowServerWithoutHoldingThePage()
+        {
+            using Phone phone = new Phone(false);
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            Environment.SetEnvironmentVariable("MTTA_SERVER_URL", "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/");
+            WebView webView = (WebView)phone.Activity.ContentView;
+            webView.Alert("BindUserImport");
+            Task<TcpClient> request = server.AcceptTcpClientAsync();
+            Assert.True(request.Wait(TimeSpan.FromSeconds(10)));
+            using (request.Result)
+            {
+                Assert.True(Task.Run(() => webView.Alert("hello")).Wait(TimeSpan.FromSeconds(5)));
+            }
+            server.Stop();
+            phone.Activity.WaitUntilIdle();
+            Assert.Equal(new[] { "alert: hello", "alert: Data not Imported.please try again !!!" }, phone.Activity.Shown.Skip(1));
         }
 
         [Fact]
@@ -79,11 +104,14 @@ namespace MalariaTreatmentTrackingApp
             using Phone phone = new Phone();
             phone.Send(Case1);
             phone.Send("SaveCMSTab1Data,{\"TempId=t2&HouseHoldID=h2&Village=Baliguda&EnterBy=asha1&Tag=1\"}");
+            phone.Send("SaveCMSTab2Data,{\"TempId=t1&DiagnosisDate=2026-12-01 10:30:00&OtherSymptoms=fever, chills&Tag=0\"}");
             Assert.Equal("alert: CMS data exported successfully.", phone.Send("ExportData").Last());
             JsonNode sent = Assert.Single(phone.Stored("casemanagementdetails"));
             Assert.Equal("t1", sent["TempId"].ToString());
             Assert.Equal("1", sent["Tag"].ToString());
-            Assert.Equal("0000-00-00", sent["DiagnosisDate"].ToString());
+            Assert.Equal("0000-00-00", sent["TreatmentDate"].ToString());
+            Assert.Equal("2026-12-01 10:30:00", sent["DiagnosisDate"].ToString());
+            Assert.Equal("fever, chills", sent["OtherSymptoms"].ToString());
             Assert.All(new SQLiteDB<CaseManagementModel>().GetList(), c => Assert.Equal("1", c.Tag));
         }
 
@@ -142,6 +170,21 @@ namespace MalariaTreatmentTrackingApp
             Assert.Equal("page: javascript:BindCaseImport('True');", phone.Page("BindCaseImport&EnterBy=asha1"));
             Assert.Equal(new[] { "s1" }, new SQLiteDB<CaseManagementModel>().GetList().Select(c => c.TempId));
             Assert.Equal(2, new SQLiteDB<TotalASHASupplyChainModel>().TotalDataNotList("asha1", "TotalASHASupplyChainModel").TotalCount);
+            Assert.Equal(1, new SQLiteDB<TotalOutletSupplyChainModel>().TotalDataNotList("asha1", "TotalOutletSupplyChainModel").TotalCount);
+        }
+
+        [Fact]
+        public void CaseImport_WithoutTheServer_KeepsThePhonesCasesRowsAndCounts()
+        {
+            using Phone phone = new Phone(false);
+            phone.Send(Case1);
+            phone.Send("ExportSupplyData,{\"EnterBy=asha1\"}");
+            phone.Send("ExportOutletData,{\"EnterBy=asha1&RecField1=4\"}");
+            Assert.Equal("page: javascript:BindCaseImport('False');", phone.Page("BindCaseImport&EnterBy=asha1"));
+            Assert.Equal("t1", Assert.Single(new SQLiteDB<CaseManagementModel>().GetList()).TempId);
+            Assert.Single(new SQLiteDB<ASHASupplyChainModel>().GetList());
+            Assert.Single(new SQLiteDB<OutletSupplyChainModel>().GetList());
+            Assert.Equal(1, new SQLiteDB<TotalASHASupplyChainModel>().TotalDataNotList("asha1", "TotalASHASupplyChainModel").TotalCount);
             Assert.Equal(1, new SQLiteDB<TotalOutletSupplyChainModel>().TotalDataNotList("asha1", "TotalOutletSupplyChainModel").TotalCount);
         }
     }
