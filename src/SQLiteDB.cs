@@ -25,7 +25,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    CreateTableResult result = db.CreateTable<T>();
+                    db.CreateTable<T>();
                     return true;
                 }
             }
@@ -57,7 +57,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    int result = db.DropTable<T>();
+                    db.DropTable<T>();
                     return true;
                 }
             }
@@ -180,7 +180,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    var query = db.Query<UserModel>("UPDATE UserModel set logintype=?, password=?, State_id=? Where user_id=?", UserModel.logintype, UserModel.password, UserModel.State_id, UserModel.user_id);
+                    db.Query<UserModel>("UPDATE UserModel set logintype=?, password=?, State_id=? Where user_id=?", UserModel.logintype, UserModel.password, UserModel.State_id, UserModel.user_id);
                     return true;
                 }
             }
@@ -197,8 +197,6 @@ namespace MalariaTreatmentTrackingApp
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
                     var result = db.Execute("UPDATE CaseManagementModel set Pregnant=?, PregnantTrimester=?, DiagnosisDate=?,DateofFever=?, OtherSymptoms=?,DiagnosisType=?,RDTBSCDate=?,SlideDisDate=?,DiagnosisResult=?,LastUpdateDate=?,Status=?,Tag=?,PlaceofTesting=? Where TempId=?", CaseManagementModel.Pregnant, CaseManagementModel.PregnantTrimester, CaseManagementModel.DiagnosisDate, CaseManagementModel.DateofFever, CaseManagementModel.OtherSymptoms, CaseManagementModel.DiagnosisType, CaseManagementModel.RDTBSCDate, CaseManagementModel.SlideDisDate, CaseManagementModel.DiagnosisResult, CaseManagementModel.LastUpdateDate, CaseManagementModel.Status, CaseManagementModel.Tag, CaseManagementModel.PlaceofTesting, CaseManagementModel.TempId);
-                    
-                    var res = db.Query<CaseManagementModel>("SELECT * FROM CaseManagementModel Where TempId=?", CaseManagementModel.TempId).FirstOrDefault();
                     return result > 0;
                 }
             }
@@ -293,8 +291,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    UserModel UserModelResult = db.Query<UserModel>("SELECT * FROM UserModel Where UPPER(user_id)=? and password=?", user_id.ToUpper(), password).FirstOrDefault();
-                    return UserModelResult;
+                    return db.Query<UserModel>("SELECT * FROM UserModel Where UPPER(user_id)=? and password=?", user_id.ToUpper(), password).FirstOrDefault();
                 }
             }
             catch (SQLiteException ex)
@@ -308,8 +305,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    List<ServiceProviderModel> ServiceProviderModelList = db.Query<ServiceProviderModel>("SELECT * FROM ServiceProviderModel Where Village_id=?", Village_id).ToList();
-                    return ServiceProviderModelList;
+                    return db.Query<ServiceProviderModel>("SELECT * FROM ServiceProviderModel Where Village_id=?", Village_id).ToList();
                 }
             }
             catch (SQLiteException ex)
@@ -323,8 +319,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    List<OutletModel> OutletModelList = db.Query<OutletModel>("SELECT * FROM OutletModel Where Village_id=?", Village_id).ToList();
-                    return OutletModelList;
+                    return db.Query<OutletModel>("SELECT * FROM OutletModel Where Village_id=?", Village_id).ToList();
                 }
             }
             catch (SQLiteException ex)
@@ -338,10 +333,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    List<ClusterModel> ClusterModelList = db.Query<ClusterModel>("SELECT * FROM ClusterModel Where Village_id=?", Village_id).ToList();
-
-                    List<ClusterModel> ClusterModelList1 = db.Query<ClusterModel>("SELECT * FROM ClusterModel").ToList();
-                    return ClusterModelList;
+                    return db.Query<ClusterModel>("SELECT * FROM ClusterModel Where Village_id=?", Village_id).ToList();
                 }
             }
             catch (SQLiteException ex)
@@ -356,8 +348,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    List<CaseManagementModel> CaseManagementModelList = db.Query<CaseManagementModel>("SELECT * FROM CaseManagementModel Where UPPER(Village)=?", str[0].ToUpper()).ToList();
-                    return CaseManagementModelList;
+                    return db.Query<CaseManagementModel>("SELECT * FROM CaseManagementModel Where UPPER(Village)=?", str[0].ToUpper()).ToList();
                 }
             }
             catch (SQLiteException ex)
@@ -372,8 +363,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    List<BCCFZoneModel> BCCFZoneModelList = db.Query<BCCFZoneModel>("SELECT * FROM BCCFZoneModel Where Block_id=?", BlockId).ToList();
-                    return BCCFZoneModelList;
+                    return db.Query<BCCFZoneModel>("SELECT * FROM BCCFZoneModel Where Block_id=?", BlockId).ToList();
                 }
             }
             catch (SQLiteException ex)
@@ -388,8 +378,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    List<CaseManagementModel> CaseManagementModelList = db.Query<CaseManagementModel>("SELECT * FROM CaseManagementModel Where HouseHoldID=?", HouseholdId).ToList();
-                    return CaseManagementModelList;
+                    return db.Query<CaseManagementModel>("SELECT * FROM CaseManagementModel Where HouseHoldID=?", HouseholdId).ToList();
                 }
             }
             catch (SQLiteException ex)
@@ -404,8 +393,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    CaseManagementModel CaseManagementModelData = db.Query<CaseManagementModel>("SELECT * FROM CaseManagementModel Where TempId=?", TempId).FirstOrDefault();
-                    return CaseManagementModelData;
+                    return db.Query<CaseManagementModel>("SELECT * FROM CaseManagementModel Where TempId=?", TempId).FirstOrDefault();
                 }
             }
             catch (SQLiteException ex)
@@ -420,8 +408,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    CaseManagementModel CaseManagementModelData = db.Query<CaseManagementModel>("SELECT * FROM CaseManagementModel Where HouseHoldID=? and UPPER(Village)=?", HouseHoldID, Village.ToUpper()).FirstOrDefault();
-                    return CaseManagementModelData;
+                    return db.Query<CaseManagementModel>("SELECT * FROM CaseManagementModel Where HouseHoldID=? and UPPER(Village)=?", HouseHoldID, Village.ToUpper()).FirstOrDefault();
                 }
             }
             catch (SQLiteException ex)
@@ -436,8 +423,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    List<T> Items = db.Query<T>("SELECT * FROM " + QuoteName(type) + " Where UPPER(EnterBy)=?", EnterBy.ToUpper());
-                    return Items;
+                    return db.Query<T>("SELECT * FROM " + QuoteName(type) + " Where UPPER(EnterBy)=?", EnterBy.ToUpper());
                 }
             }
             catch (SQLiteException ex)
@@ -452,9 +438,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    T item = db.Query<T>("SELECT * FROM " + QuoteName(type) + " Where UPPER(EnterBy)=?", EnterBy.ToUpper()).FirstOrDefault();
-
-                    return item;
+                    return db.Query<T>("SELECT * FROM " + QuoteName(type) + " Where UPPER(EnterBy)=?", EnterBy.ToUpper()).FirstOrDefault();
                 }
             }
             catch (SQLiteException ex)
@@ -469,7 +453,7 @@ namespace MalariaTreatmentTrackingApp
             {
                 using (var db = new SQLiteConnection(Path.Combine(folder, "MTTA.db"), true))
                 {
-                    var query = db.Query<CaseManagementModel>("UPDATE CaseManagementModel set Tag=1 Where Id=?", CaseManagementModel.Id);
+                    db.Query<CaseManagementModel>("UPDATE CaseManagementModel set Tag=1 Where Id=?", CaseManagementModel.Id);
                     return true;
                 }
             }
