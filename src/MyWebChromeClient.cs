@@ -16,8 +16,6 @@ namespace MalariaTreatmentTrackingApp
     {
         public override bool OnJsAlert(Android.Webkit.WebView view, String url, String message, JsResult result)
         {
-            Android.Content.Intent intent = new Android.Content.Intent(view.Context, typeof(MainActivity));
-
             // Each message is matched by a prefix or keyword, and the first check that matches
             // wins. A new keyword must not contain, or be contained in, one tested earlier. Every
             // handled branch returns true so that Android shows no native alert dialog.
