@@ -34,20 +34,20 @@ namespace MalariaTreatmentTrackingApp
                     bool failed = false;
                     if (caseManagementModels != null)
                     {
-                        foreach (CaseManagementModel _caseManagementModels in caseManagementModels)
+                        foreach (CaseManagementModel caseManagementModel in caseManagementModels)
                         {
                             // Tag "0" marks a case not yet uploaded. It is set to "1" before
                             // serializing so the server stores the record as exported. The
                             // local row is updated only when the server confirms the upload,
                             // so a failed upload leaves it at "0" for the next try.
-                            if (_caseManagementModels.Tag == "0")
+                            if (caseManagementModel.Tag == "0")
                             {
-                                _caseManagementModels.Tag = "1";
+                                caseManagementModel.Tag = "1";
                                 // Fills empty dates, counts and text fields before
                                 // serializing, so every key is present in the form body with a
                                 // value.
-                                SetDefault(_caseManagementModels);
-                                var json = JsonConvert.SerializeObject(_caseManagementModels);
+                                SetDefault(caseManagementModel);
+                                var json = JsonConvert.SerializeObject(caseManagementModel);
                                 // Turns the record's JSON into form-encoded text. For example,
                                 // {"Tag":"1","Age":"30"} becomes Tag=1&Age=30.
                                 var formContent = ToFormContent(json);
@@ -63,7 +63,7 @@ namespace MalariaTreatmentTrackingApp
                                     // Persists Tag "1" only after the server confirms. A row
                                     // that failed keeps its stored "0" even though the object
                                     // in memory now holds "1".
-                                    sqLiteDB_CaseManagement.UpdateTag(_caseManagementModels);
+                                    sqLiteDB_CaseManagement.UpdateTag(caseManagementModel);
                                 }
                                 else
                                 {
@@ -116,9 +116,9 @@ namespace MalariaTreatmentTrackingApp
                     // Supply-chain rows carry no tag. Each row is deleted locally as soon as
                     // the server accepts it, so a row that failed stays behind for the next
                     // export.
-                    foreach (ASHASupplyChainModel _caseManagementModels in models)
+                    foreach (ASHASupplyChainModel model in models)
                     {
-                        var json = JsonConvert.SerializeObject(_caseManagementModels);
+                        var json = JsonConvert.SerializeObject(model);
                         var formContent = ToFormContent(json);
                         var content = System.Text.Encoding.UTF8.GetBytes(formContent);
 
@@ -127,7 +127,7 @@ namespace MalariaTreatmentTrackingApp
 
                         if (str == "\nData Exported successfully." || str == "Data Exported successfully.")
                         {
-                            sqLiteDB_ASHASupplyChain.Remove(_caseManagementModels);
+                            sqLiteDB_ASHASupplyChain.Remove(model);
                         }
                         else
                         {
@@ -172,24 +172,24 @@ namespace MalariaTreatmentTrackingApp
                     List<OutletSupplyChainModel> models = sqLiteDB_OutletSupplyChain.GetList();
                     String str = string.Empty;
                     bool failed = false;
-                    foreach (OutletSupplyChainModel _caseManagementModels in models)
+                    foreach (OutletSupplyChainModel model in models)
                     {
                         // Blank received and utilised quantities are sent as "0" so each key
                         // carries a value in the form body.
-                        _caseManagementModels.RecField1 = _caseManagementModels.RecField1 != string.Empty ? _caseManagementModels.RecField1 : "0";
-                        _caseManagementModels.RecField2 = _caseManagementModels.RecField2 != string.Empty ? _caseManagementModels.RecField2 : "0";
-                        _caseManagementModels.RecField3 = _caseManagementModels.RecField3 != string.Empty ? _caseManagementModels.RecField3 : "0";
-                        _caseManagementModels.RecField4 = _caseManagementModels.RecField4 != string.Empty ? _caseManagementModels.RecField4 : "0";
-                        _caseManagementModels.RecField5 = _caseManagementModels.RecField5 != string.Empty ? _caseManagementModels.RecField5 : "0";
-                        _caseManagementModels.RecField6 = _caseManagementModels.RecField6 != string.Empty ? _caseManagementModels.RecField6 : "0";
-                        _caseManagementModels.UtiField1 = _caseManagementModels.UtiField1 != string.Empty ? _caseManagementModels.UtiField1 : "0";
-                        _caseManagementModels.UtiField2 = _caseManagementModels.UtiField2 != string.Empty ? _caseManagementModels.UtiField2 : "0";
-                        _caseManagementModels.UtiField3 = _caseManagementModels.UtiField3 != string.Empty ? _caseManagementModels.UtiField3 : "0";
-                        _caseManagementModels.UtiField4 = _caseManagementModels.UtiField4 != string.Empty ? _caseManagementModels.UtiField4 : "0";
-                        _caseManagementModels.UtiField5 = _caseManagementModels.UtiField5 != string.Empty ? _caseManagementModels.UtiField5 : "0";
-                        _caseManagementModels.UtiField6 = _caseManagementModels.UtiField6 != string.Empty ? _caseManagementModels.UtiField6 : "0";
+                        model.RecField1 = model.RecField1 != string.Empty ? model.RecField1 : "0";
+                        model.RecField2 = model.RecField2 != string.Empty ? model.RecField2 : "0";
+                        model.RecField3 = model.RecField3 != string.Empty ? model.RecField3 : "0";
+                        model.RecField4 = model.RecField4 != string.Empty ? model.RecField4 : "0";
+                        model.RecField5 = model.RecField5 != string.Empty ? model.RecField5 : "0";
+                        model.RecField6 = model.RecField6 != string.Empty ? model.RecField6 : "0";
+                        model.UtiField1 = model.UtiField1 != string.Empty ? model.UtiField1 : "0";
+                        model.UtiField2 = model.UtiField2 != string.Empty ? model.UtiField2 : "0";
+                        model.UtiField3 = model.UtiField3 != string.Empty ? model.UtiField3 : "0";
+                        model.UtiField4 = model.UtiField4 != string.Empty ? model.UtiField4 : "0";
+                        model.UtiField5 = model.UtiField5 != string.Empty ? model.UtiField5 : "0";
+                        model.UtiField6 = model.UtiField6 != string.Empty ? model.UtiField6 : "0";
 
-                        var json = JsonConvert.SerializeObject(_caseManagementModels);
+                        var json = JsonConvert.SerializeObject(model);
                         var formContent = ToFormContent(json);
                         var content = System.Text.Encoding.UTF8.GetBytes(formContent);
 
@@ -201,7 +201,7 @@ namespace MalariaTreatmentTrackingApp
                         {
                             // The local row is removed only after the server accepts it. Rows
                             // that fail are kept for a retry.
-                            sqLiteDB_OutletSupplyChain.Remove(_caseManagementModels);
+                            sqLiteDB_OutletSupplyChain.Remove(model);
                         }
                         else
                         {
@@ -481,10 +481,10 @@ namespace MalariaTreatmentTrackingApp
                     {
                         string TotalOutletSupplyChainCount = jarr2["outletsupplychaincount"];
 
-                        SQLiteDB<TotalOutletSupplyChainModel> sqLiteDB_TotalOutletupplyChain = new SQLiteDB<TotalOutletSupplyChainModel>();
-                        sqLiteDB_TotalOutletupplyChain.Create();
+                        SQLiteDB<TotalOutletSupplyChainModel> sqLiteDB_TotalOutletSupplyChain = new SQLiteDB<TotalOutletSupplyChainModel>();
+                        sqLiteDB_TotalOutletSupplyChain.Create();
 
-                        TotalOutletSupplyChainModel TotalOutletSupplyChainModel = sqLiteDB_TotalOutletupplyChain.TotalDataNotList(EnterBy, "TotalOutletSupplyChainModel");
+                        TotalOutletSupplyChainModel TotalOutletSupplyChainModel = sqLiteDB_TotalOutletSupplyChain.TotalDataNotList(EnterBy, "TotalOutletSupplyChainModel");
                         if (TotalOutletSupplyChainModel == null)
                         {
                             TotalOutletSupplyChainModel = new TotalOutletSupplyChainModel();
@@ -492,8 +492,8 @@ namespace MalariaTreatmentTrackingApp
                         TotalOutletSupplyChainModel.EnterBy = EnterBy;
                         TotalOutletSupplyChainModel.TotalCount = Convert.ToInt64(TotalOutletSupplyChainCount);
 
-                        sqLiteDB_TotalOutletupplyChain.Remove(TotalOutletSupplyChainModel);
-                        sqLiteDB_TotalOutletupplyChain.Insert(TotalOutletSupplyChainModel);
+                        sqLiteDB_TotalOutletSupplyChain.Remove(TotalOutletSupplyChainModel);
+                        sqLiteDB_TotalOutletSupplyChain.Insert(TotalOutletSupplyChainModel);
                     }
 
 
@@ -522,8 +522,8 @@ namespace MalariaTreatmentTrackingApp
                 {
                     string str = new WebClient().GetDataFromRestService("CMSImport_V3.php?Name=dashboard" + message.Replace("BindDashboard", string.Empty));
 
-                    SQLiteDB<DashBoardModel> sqLiteDB_Login = new SQLiteDB<DashBoardModel>();
-                    sqLiteDB_Login.CreateAndBulkInsert(str);
+                    SQLiteDB<DashBoardModel> sqLiteDB_DashBoard = new SQLiteDB<DashBoardModel>();
+                    sqLiteDB_DashBoard.CreateAndBulkInsert(str);
 
 
                     // This expects "EnterBy=<user>" as the second '&' segment. sp[1] throws
@@ -776,8 +776,8 @@ namespace MalariaTreatmentTrackingApp
             if (message.IndexOf("GetOutletByVillageId") >= 0)
             {
                 SQLiteDB<OutletModel> sqLiteDB_Outlet = new SQLiteDB<OutletModel>();
-                List<OutletModel> serviceProviders = sqLiteDB_Outlet.SelectOutletList(message.Replace("GetOutletByVillageId,", string.Empty));
-                var json = JsonConvert.SerializeObject(serviceProviders);
+                List<OutletModel> outlets = sqLiteDB_Outlet.SelectOutletList(message.Replace("GetOutletByVillageId,", string.Empty));
+                var json = JsonConvert.SerializeObject(outlets);
                 view.LoadUrl("javascript:GetOutletByVillageId(" + ToJsString(json) + ");");
                 result.Confirm();
                 return true;
@@ -809,8 +809,8 @@ namespace MalariaTreatmentTrackingApp
             if (message == "GetSuperviserDesignation")
             {
                 SQLiteDB<StaffDesignationModel> sqLiteDB_StaffDesignation = new SQLiteDB<StaffDesignationModel>();
-                List<StaffDesignationModel> sqLiteDB_StaffDesignations = sqLiteDB_StaffDesignation.GetList();
-                var json = JsonConvert.SerializeObject(sqLiteDB_StaffDesignations);
+                List<StaffDesignationModel> staffDesignations = sqLiteDB_StaffDesignation.GetList();
+                var json = JsonConvert.SerializeObject(staffDesignations);
                 view.LoadUrl("javascript:GetSuperviserDesignation(" + ToJsString(json) + ");");
                 result.Confirm();
                 return true;
