@@ -920,8 +920,8 @@ namespace MalariaTreatmentTrackingApp
 
             if (message.IndexOf("GetPatients") >= 0)
             {
-                SQLiteDB<CaseManagementModel> Sqlite_SQLiteDB_CaseManagementModel = new SQLiteDB<CaseManagementModel>();
-                var CaseManagementModels = Sqlite_SQLiteDB_CaseManagementModel.SelectPatientList(message.Replace("GetPatients,", string.Empty));
+                SQLiteDB<CaseManagementModel> SQLiteDB_CaseManagementModel = new SQLiteDB<CaseManagementModel>();
+                var CaseManagementModels = SQLiteDB_CaseManagementModel.SelectPatientList(message.Replace("GetPatients,", string.Empty));
 
                 var json = Newtonsoft.Json.JsonConvert.SerializeObject(CaseManagementModels);
                 view.LoadUrl("javascript:GetPatients(" + ToJsString(json) + ");");
@@ -1151,12 +1151,12 @@ namespace MalariaTreatmentTrackingApp
 
             if (message.IndexOf("GetPatientDetails") >= 0)
             {
-                SQLiteDB<CaseManagementModel> Sqlite_SQLiteDB_CaseManagementModel = new SQLiteDB<CaseManagementModel>();
-                var CaseManagementModels = Sqlite_SQLiteDB_CaseManagementModel.SelectPatientDetails(message.Replace("GetPatientDetails,", string.Empty));
+                SQLiteDB<CaseManagementModel> SQLiteDB_CaseManagementModel = new SQLiteDB<CaseManagementModel>();
+                var CaseManagementModel = SQLiteDB_CaseManagementModel.SelectPatientDetails(message.Replace("GetPatientDetails,", string.Empty));
                 // Defaults are applied before serializing so the page receives "0000-00-00" and
                 // empty strings in place of missing values.
-                SetDefault(CaseManagementModels);
-                var json = JsonConvert.SerializeObject(CaseManagementModels);
+                SetDefault(CaseManagementModel);
+                var json = JsonConvert.SerializeObject(CaseManagementModel);
                 view.LoadUrl("javascript:GetPatientDetails(" + ToJsString(json) + ");");
                 result.Confirm();
                 return true;
